@@ -10,6 +10,9 @@ using System;
 /// </summary>
 internal class BaseAddressingDriver : DriverAddressingScript
 {
+    /// <summary>Group size from the last reply, stored with the next group address</summary>
+    private int _groupSize;
+
     /// <summary>Constructors</summary>
     internal BaseAddressingDriver(CommLayer.ICommunicationManager commManager)
         : base(commManager)
@@ -59,7 +62,7 @@ internal class BaseAddressingDriver : DriverAddressingScript
     }
 
     /// <summary>Write dmx address to driver</summary>
-    protected override void WriteDmxAddress2(int dmxAddress, NetworkNode node)
+    protected override void WriteDmxAddress(int dmxAddress, NetworkNode node)
     {
         // The address is split into two bytes whose slots in the buffer are set by the LOW_BYTE
         // and HIGH_BYTE indexes, e.g. 300 gives 0x2C low and 0x01 high.

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using CommLayer.TelegramConfiguration;
 using DeviceLayerInterface.FeatureProperties;
 using FeatureDriverAddressing;
 using FeatureGenerics;

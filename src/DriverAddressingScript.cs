@@ -6,8 +6,6 @@ using FeatureGenerics.Scripts;
 using NetworkLayout;
 using System.Data;
 using Utility;
-using Utility.Logging;
-using Utility.Service;
 using Utility.Types;
 
 /// <summary>

@@ -70,7 +70,7 @@ internal class PersonalityAddressingDriver : BaseAddressingDriver
     }
 
     /// <summary>Write dmx address to driver</summary>
-    protected override void WriteDmxAddress2(int dmxAddress, NetworkNode node)
+    protected override void WriteDmxAddress(int dmxAddress, NetworkNode node)
     {
         // The byte split matches the base class, so only the bank and offset differ, e.g. 513
         // gives 0x01 low and 0x02 high.

@@ -9,8 +9,6 @@ using FeatureGenerics.ViewModel;
 using System;
 using System.Collections.Generic;
 using Utility;
-using Utility.Logging;
-using Utility.Service;
 using Utility.Types;
 using Strings = FeatureDriverAddressing.Strings;
 

@@ -6,7 +6,6 @@ using FeatureGenerics.Scripts;
 using FeatureGenerics.DataHandler;
 using FeatureGenerics.Interfaces;
 using FeatureGenerics.ViewModel;
-using Utility.Logging;
 using FeatureDriverAddressing;
 using NetworkLayout;
 
