@@ -69,13 +69,11 @@ namespace FeatureGenerics.ViewModel
     {
         protected Parameter(string id, string label)
         {
-            Id = id;
             Label = label;
         }
 
         public event EventHandler ValueChanged;
 
-        public string Id { get; }
         public string Label { get; }
         internal abstract bool IsWithinRange { get; }
         internal abstract void CopyFrom(Parameter other);
