@@ -35,39 +35,38 @@ class DriverAddressingDataHandler : FeatureDataHandlerBase, IFileDataHandler
         {
             if (allowSaving)
             {
-                DataTable table = new DataTable(FeatureSet.DriverAddressing.DmxAddress);
-                table.Columns.Add(FeatureSet.DriverAddressing.DmxAddress, typeof(int));
-                FeatureItemData itemData = new FeatureItemData {ItemName = FeatureSet.DriverAddressing.DmxAddress, FeatureData = table };
-                data.ItemData.Add(itemData.ItemName, itemData);
+                DataTable dmxAddressTable = new DataTable(FeatureSet.DriverAddressing.DmxAddress);
+                dmxAddressTable.Columns.Add(FeatureSet.DriverAddressing.DmxAddress, typeof(int));
+                FeatureItemData dmxAddressItemData = new FeatureItemData {ItemName = FeatureSet.DriverAddressing.DmxAddress, FeatureData = dmxAddressTable };
+                data.ItemData.Add(dmxAddressItemData.ItemName, dmxAddressItemData);
                 // The row is added after the item is registered; both reference the same table, so
                 // the order does not matter.
-                table.Rows.Add(Model.DmxAddress.Value);
+                dmxAddressTable.Rows.Add(Model.DmxAddress.Value);
 
                 // The personality item is written only when the model supports it, so version 1
                 // models produce data without it.
                 if (Model.HasPersonality)
                 {
-                    DataTable tableDataTableNameOnlyUsedInternally = new DataTable(FeatureSet.DriverAddressing.Personality);
-                    tableDataTableNameOnlyUsedInternally.Columns.Add(FeatureSet.DriverAddressing.Personality, typeof(byte));
-                    FeatureItemData itemData_internalname = new FeatureItemData {ItemName = FeatureSet.DriverAddressing.Personality, FeatureData = tableDataTableNameOnlyUsedInternally };
-                    tableDataTableNameOnlyUsedInternally.Rows.Add(Model.Personality.Value);
-                    data.ItemData.Add(itemData_internalname.ItemName, itemData_internalname);
+                    DataTable personalityTable = new DataTable(FeatureSet.DriverAddressing.Personality);
+                    personalityTable.Columns.Add(FeatureSet.DriverAddressing.Personality, typeof(byte));
+                    FeatureItemData personalityItemData = new FeatureItemData {ItemName = FeatureSet.DriverAddressing.Personality, FeatureData = personalityTable };
+                    personalityTable.Rows.Add(Model.Personality.Value);
+                    data.ItemData.Add(personalityItemData.ItemName, personalityItemData);
                 }
 
                 // DataTable that is used when saving data.
-                DataTable table2 = new DataTable(FeatureSet.DriverAddressing.Grouping);
-                table2.Columns.Add(FeatureSet.DriverAddressing.GroupSize, typeof(int));
-                table2.Columns.Add(FeatureSet.DriverAddressing.GroupAddress, typeof(int));
-                FeatureItemData itemData2 = new FeatureItemData {ItemName = FeatureSet.DriverAddressing.Grouping, FeatureData = table2 };
-                data.ItemData.Add(itemData2.ItemName, itemData2);
-                table2.Rows.Add(Model.GroupSize.Value, Model.GroupAddress.Value);
+                DataTable groupingTable = new DataTable(FeatureSet.DriverAddressing.Grouping);
+                groupingTable.Columns.Add(FeatureSet.DriverAddressing.GroupSize, typeof(int));
+                groupingTable.Columns.Add(FeatureSet.DriverAddressing.GroupAddress, typeof(int));
+                FeatureItemData groupingItemData = new FeatureItemData {ItemName = FeatureSet.DriverAddressing.Grouping, FeatureData = groupingTable };
+                data.ItemData.Add(groupingItemData.ItemName, groupingItemData);
+                groupingTable.Rows.Add(Model.GroupSize.Value, Model.GroupAddress.Value);
             }
         }
         else
         {
             string message = string.Format(FeatureGenericStrings.DataHandler_Error_FeatureDataIsInvalid, this.FeatureId);
-            string detailedMessage = null;
-            this.InvokeErrorMessage(message, detailedMessage);
+            this.InvokeErrorMessage(message, null);
         }
 
         return data;
@@ -87,19 +86,17 @@ class DriverAddressingDataHandler : FeatureDataHandlerBase, IFileDataHandler
                 // Conversion warnings are collected but not reported to the user.
                 conversion.ConvertData(data, runningVersion, warnings);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 string message = string.Format(FeatureGenericStrings.DataHandler_Error_LoadedDataIsNotValid, data.FeatureId);
-                string detailedMessage = null;
-                this.InvokeErrorMessage(message, detailedMessage);
+                this.InvokeErrorMessage(message, null);
                 return null;
             }
         }
         else
         {
             string message = string.Format(FeatureGenericStrings.DataHandler_Error_WhileLoadingFeatureValues, data.FeatureId, data.FeatureVersion);
-            string detailedMessage = null;
-            this.InvokeErrorMessage(message, detailedMessage);
+            this.InvokeErrorMessage(message, null);
             return null;
         }
 
@@ -109,8 +106,7 @@ class DriverAddressingDataHandler : FeatureDataHandlerBase, IFileDataHandler
             !data.ItemData.ContainsKey(FeatureSet.DriverAddressing.Grouping))
         {
             string message = string.Format(FeatureGenericStrings.DataHandler_Error_WhileLoadingFeatureValues, this.FeatureId);
-            string detailedMessage = null;
-            this.InvokeErrorMessage(message, detailedMessage);
+            this.InvokeErrorMessage(message, null);
             return null;
         }
 
