@@ -37,7 +37,7 @@ internal class BaseAddressingDriver : DriverAddressingScript
         // value.
         ReadMemoryBank((UInt16)ConstantLookup.cj(11),
             (Byte)ConstantLookup.cj(12),
-            (Byte)2,
+            2,
             ReceiveDmxAddress,
             node);
     }
@@ -49,14 +49,14 @@ internal class BaseAddressingDriver : DriverAddressingScript
         // _groupSize value left by this earlier callback.
         ReadMemoryBank((UInt16)ConstantLookup.cj(11),
             (Byte)ConstantLookup.cj(9),
-            (Byte)1,
+            1,
             ReceiveGroupSize,
             node);
         // If this read completes before the group size read, the stored row pairs this address
         // with a stale or default group size.
         ReadMemoryBank((UInt16)ConstantLookup.cj(11),
             (Byte)ConstantLookup.cj(7),
-            (Byte)1,
+            1,
             ReceiveGroupAddress,
             node);
     }
@@ -115,7 +115,7 @@ internal class BaseAddressingDriver : DriverAddressingScript
     {
         // One Grouping row is added per group address reply, using the size held from the earlier
         // reply.
-        StoreGroupSettings(_groupSize, (int)message.Data[0]);
+        StoreGroupSettings(_groupSize, message.Data[0]);
     }
 
     /// <summary>Store group size and group address</summary>

@@ -28,7 +28,7 @@ abstract class DriverAddressingScript : FeatureScript
         grp.Columns.Add(FeatureSet.DriverAddressing.GroupSize, typeof(int));
         // The grouping table holds both group size and group address, so one row carries the pair
         // that WriteGroup sends together.
-        DataColumn groupColumn = grp.Columns.Add(FeatureSet.DriverAddressing.GroupAddress, typeof(int));
+        grp.Columns.Add(FeatureSet.DriverAddressing.GroupAddress, typeof(int));
 
         FeatureData.Add(FeatureSet.DriverAddressing.DmxAddress, dmx);
         FeatureData.Add(FeatureSet.DriverAddressing.Personality, per);

@@ -35,7 +35,7 @@ internal class PersonalityAddressingDriver : BaseAddressingDriver
         // read reuses the base ReceiveDmxAddress decoding.
         ReadMemoryBank((UInt16)UtilityLayerMemoryBanks.UL_MB_DRIVER_PTP_ADDRESSING,
             (Byte)DriverPTPAddressingLayout.DMX_ADDRESS,
-            (Byte)2,
+            2,
             ReceiveDmxAddress,
             node);
     }
@@ -46,7 +46,7 @@ internal class PersonalityAddressingDriver : BaseAddressingDriver
         // Personality is a single byte, handed to ReceivePersonality.
         ReadMemoryBank((UInt16)UtilityLayerMemoryBanks.UL_MB_DRIVER_PTP_ADDRESSING,
             (Byte)DriverPTPAddressingLayout.PERSONALITY,
-            (Byte)1,
+            1,
             ReceivePersonality,
             node);
     }
@@ -58,13 +58,13 @@ internal class PersonalityAddressingDriver : BaseAddressingDriver
         // _groupSize being set by ReceiveGroupSize.
         ReadMemoryBank((UInt16)UtilityLayerMemoryBanks.UL_MB_DRIVER_PTP_ADDRESSING,
             (Byte)DriverPTPAddressingLayout.GROUPSIZE,
-            (Byte)1,
+            1,
             ReceiveGroupSize,
             node);
         // This reply completes the grouping pair and adds the Grouping row.
         ReadMemoryBank((UInt16)UtilityLayerMemoryBanks.UL_MB_DRIVER_PTP_ADDRESSING,
             (Byte)DriverPTPAddressingLayout.GROUPADDRESS,
-            (Byte)1,
+            1,
             ReceiveGroupAddress,
             node);
     }
