@@ -30,11 +30,9 @@ namespace FeatureDriverAddressing
         {
             get
             {
-                global::System.Resources.ResourceManager temp = resourceMan;
-                if ((temp == null))
+                if (resourceMan == null)
                 {
-                    global::System.Resources.ResourceManager manager = new global::System.Resources.ResourceManager(StringLookup.cg(24035), typeof(Strings).Assembly);
-                    resourceMan = manager;
+                    resourceMan = new global::System.Resources.ResourceManager(StringLookup.cg(24035), typeof(Strings).Assembly);
                 }
                 return resourceMan;
             }
